@@ -584,8 +584,8 @@ public class GamePlay : MonoBehaviour
             newAmount = (int)totalAmount;
             thisRideAmountText.text = "00";
 
-            // This stores the running saved total, not only this session's earnings.
-            totalEarned = newAmount;
+            // Only what this run's rides earned, not the cash saved before it.
+            totalEarned += newAmount - prevAmount;
             // Integer division, so the average drops any fraction. It relies on totalRides having
             // been incremented before this call.
             avgEarned = totalEarned / totalRides;

@@ -110,6 +110,8 @@ public class LevelSelectionManager : MonoBehaviour
             levelNumber.text = "0" + (index + 1).ToString();
             hideAllImages();
             levelImages[index].SetActive(true);
+            // obj is the third objective line: shown here, hidden again for two-objective levels.
+            obj.SetActive(true);
           
             switch (index)
             {
@@ -121,8 +123,6 @@ public class LevelSelectionManager : MonoBehaviour
                     objective1.text = "Pick a woman from Entrance.";
                     objective2.text = "Drop her to Jewellary shop.";
                     objective3.text = " ";
-                    // obj is hidden for two-objective levels but never shown again here, so it
-                    // stays hidden after viewing such a level.
                     obj.SetActive(false);
                     break;
                 case 1:
@@ -304,6 +304,7 @@ public class LevelSelectionManager : MonoBehaviour
             // The selected button is enlarged after scaleButtons has reset all three to normal
             // size.
             vahicle1.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
+            GameConstants.carIndex = ind;
         }
         else if (ind == 2)
         {
