@@ -79,7 +79,7 @@ public static class Host
         if (Engine.Frame()) Engine.Frame();
     }
 
-    /// <summary>The loaded scene, each active object under the Canvas with its text, and the arrow's target.</summary>
+    /// <summary>The loaded scene, each active object under the Canvas with its text, the car and the arrow's target.</summary>
     public static string Screen()
     {
         var lines = new List<string> { "== " + Engine.scene };
@@ -96,6 +96,8 @@ public static class Host
         }
         var canvas = GameObject.Find("Canvas");
         if (canvas) Show(canvas.transform, "  ");
+        var camera = GameObject.Find("RCCCamera")?.GetComponent<RCC_Camera>();
+        if (camera && camera.playerCar) lines.Add("  camera follows " + camera.playerCar.gameObject.name);
         var arrow = GameObject.Find("IndicationArrow")?.GetComponent<DirectionArrow>();
         if (arrow && arrow.target) lines.Add("  arrow -> " + arrow.target.gameObject.name);
         return string.Join(Environment.NewLine, lines);
