@@ -117,7 +117,7 @@ public static class Scenes
         camera.AddComponent<AudioListener>();
         camera.AddComponent<AudioSource>().Play();
         Obj("IndicationArrow", null, true, new Vector3(0, 10, 0)).AddComponent<DirectionArrow>();
-        var spawnPoint = Obj("dropPassengerSpawnPoint", null, true, new Vector3(0, 0, -50));
+        Obj("dropPassengerSpawnPoint", null, true, new Vector3(0, 0, -50));
         Obj("points", null, true, new Vector3(0, 0, -100));
 
         GameObject[] Prefabs(string name, string tag) => Enumerable.Range(1, 4).Select(i =>
