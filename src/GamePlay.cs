@@ -193,14 +193,16 @@ public class GamePlay : MonoBehaviour
                         
                         customerTimer.text = "00";
 
-                        Instantiate(dropPassengers[GameConstants.passengerIndex], dropPassengerSpawnPoint.transform);
+                        GameObject dropPassenger = Instantiate(dropPassengers[GameConstants.passengerIndex], dropPassengerSpawnPoint.transform);
                         passengers[rand].transform.localPosition = new Vector3(0, 0, 0);
-                        passengers[rand].transform.Rotate(0, 60, 0);
+                        dropPassenger.transform.Rotate(0, 60, 0);
                         Invoke("spawnDropPassenger", 1.0f);
                      
                         GameConstants.IsCustomerTimerStart = false;
 
                         generateStartPoint();
+                        // spawnPassenger has released the car; it stays frozen until spawnDropPassenger.
+                        GetComponent<Rigidbody>().isKinematic = true;
                     }
                    
                 }
@@ -273,7 +275,7 @@ public class GamePlay : MonoBehaviour
                 // points at the next trip start keeps it out of play.
                 other.gameObject.SetActive(false);
                 sittedPassengers[GameConstants.passengerIndex].SetActive(false);
-                Instantiate(dropPassengers[GameConstants.passengerIndex], dropPassengerSpawnPoint.transform.position, dropPassengerSpawnPoint.transform.rotation);
+                GameObject dropPassenger = Instantiate(dropPassengers[GameConstants.passengerIndex], dropPassengerSpawnPoint.transform.position, dropPassengerSpawnPoint.transform.rotation);
                
                 GameConstants.IsCustomerTimerStart = false;
 
@@ -287,13 +289,14 @@ public class GamePlay : MonoBehaviour
 
 
                 passengers[rand].transform.localPosition = new Vector3(0, 0, 0);
-                passengers[rand].transform.Rotate(0, 60, 0);
+                dropPassenger.transform.Rotate(0, 60, 0);
                 giveReward();
 
-                // Physics is restored three seconds after drop-off. generateStartPoint then
-                // unfreezes the car immediately through spawnPassenger.
+                // Physics is restored three seconds after drop-off. generateStartPoint releases the
+                // car through spawnPassenger, so it is frozen again after it.
                 Invoke("spawnDropPassenger", 3.0f);
                 generateStartPoint();
+                GetComponent<Rigidbody>().isKinematic = true;
             }
 
             else
@@ -586,9 +589,8 @@ public class GamePlay : MonoBehaviour
 
             // Only what this run's rides earned, not the cash saved before it.
             totalEarned += newAmount - prevAmount;
-            // Integer division, so the average drops any fraction. It relies on totalRides having
-            // been incremented before this call.
-            avgEarned = totalEarned / totalRides;
+            // It relies on totalRides having been incremented before this call.
+            avgEarned = (float)totalEarned / totalRides;
 
          
         }
