@@ -201,8 +201,6 @@ public class GamePlay : MonoBehaviour
                         GameConstants.IsCustomerTimerStart = false;
 
                         generateStartPoint();
-                        // spawnPassenger has released the car; it stays frozen until spawnDropPassenger.
-                        GetComponent<Rigidbody>().isKinematic = true;
                     }
                    
                 }
@@ -292,11 +290,9 @@ public class GamePlay : MonoBehaviour
                 dropPassenger.transform.Rotate(0, 60, 0);
                 giveReward();
 
-                // Physics is restored three seconds after drop-off. generateStartPoint releases the
-                // car through spawnPassenger, so it is frozen again after it.
+                // Physics is restored three seconds after drop-off.
                 Invoke("spawnDropPassenger", 3.0f);
                 generateStartPoint();
-                GetComponent<Rigidbody>().isKinematic = true;
             }
 
             else
@@ -553,7 +549,6 @@ public class GamePlay : MonoBehaviour
         // Takes whichever object tagged Passengers is found first. With more than one tagged
         // passenger in the scene, this may not be the one just spawned.
         activePassenger = GameObject.FindGameObjectWithTag("Passengers");
-        GetComponent<Rigidbody>().isKinematic = false;
     }
     void hideAllpoints()
     {
