@@ -55,7 +55,7 @@ public class GamePlay : MonoBehaviour
 
                 // Each story level spawns its passenger at the level's child 0. passengerIndex
                 // picks the matching seated and dropped models.
-                Instantiate(passengers[1], levels[(int)level].transform.GetChild(0).transform);
+                Instantiate(passengers[1], levels[level].transform.GetChild(0).transform);
                 passengers[1].transform.localPosition = new Vector3(0, 0, 0);
                 passengers[1].transform.Rotate(0, 0, 0);
                 activePassenger = GameObject.FindGameObjectWithTag("Passengers");
@@ -64,7 +64,7 @@ public class GamePlay : MonoBehaviour
                 break;
             case 1:
 
-                Instantiate(passengers[1], levels[(int)level].transform.GetChild(0).transform);
+                Instantiate(passengers[1], levels[level].transform.GetChild(0).transform);
                 passengers[1].transform.localPosition = new Vector3(0, 0, 0);
                 passengers[1].transform.Rotate(0, 0, 0);
                 activePassenger = GameObject.FindGameObjectWithTag("Passengers");
@@ -73,7 +73,7 @@ public class GamePlay : MonoBehaviour
                 break;
             case 2:
 
-                Instantiate(passengers[2], levels[(int)level].transform.GetChild(0).transform);
+                Instantiate(passengers[2], levels[level].transform.GetChild(0).transform);
                 passengers[2].transform.localPosition = new Vector3(0, 0, 0);
                 passengers[2].transform.Rotate(0, 0, 0);
                 activePassenger = GameObject.FindGameObjectWithTag("Passengers");
@@ -82,7 +82,7 @@ public class GamePlay : MonoBehaviour
                 break;
             case 3:
 
-                Instantiate(passengers[1], levels[(int)level].transform.GetChild(0).transform);
+                Instantiate(passengers[1], levels[level].transform.GetChild(0).transform);
                 passengers[1].transform.localPosition = new Vector3(0, 0, 0);
                 passengers[1].transform.Rotate(0, 0, 0);
                 activePassenger = GameObject.FindGameObjectWithTag("Passengers");
@@ -93,7 +93,7 @@ public class GamePlay : MonoBehaviour
                 break;
             case 4:
 
-                Instantiate(passengers[0], levels[(int)level].transform.GetChild(0).transform);
+                Instantiate(passengers[0], levels[level].transform.GetChild(0).transform);
                 passengers[0].transform.localPosition = new Vector3(0, 0, 0);
                 passengers[0].transform.Rotate(0, 0, 0);
                 activePassenger = GameObject.FindGameObjectWithTag("Passengers");
@@ -103,7 +103,7 @@ public class GamePlay : MonoBehaviour
         
         }
 
-        DirectionArrow.arrow.target = levels[(int)level].transform.GetChild(0).transform;
+        DirectionArrow.arrow.target = levels[level].transform.GetChild(0).transform;
         dropPassengerSpawnPoint = GameObject.Find("dropPassengerSpawnPoint").gameObject;
         dropedFemaleWithBag.SetActive(false);
 
@@ -183,7 +183,7 @@ public class GamePlay : MonoBehaviour
                     {
                         // When the timer runs out, the destination reverts to a plain point so it
                         // no longer ends the trip.
-                        points[ep].tag = ("point");
+                        points[ep].tag = "point";
 
 
                         // Freezes the car while the passenger leaves. spawnDropPassenger unfreezes
@@ -230,7 +230,7 @@ public class GamePlay : MonoBehaviour
         {
             if (!GameConstants.IsTimerStop)
             {
-                distance = Vector3.Distance(levels[(int)level].transform.GetChild(0).transform.position, this.gameObject.transform.position);
+                distance = Vector3.Distance(levels[level].transform.GetChild(0).transform.position, this.gameObject.transform.position);
                 // Story levels 5 to 9 have no waiting passenger animation to drive.
                 if (distance < 20 && level != 5 && level != 6 && level != 8 && level != 7 && level != 9)
                 {
@@ -251,8 +251,8 @@ public class GamePlay : MonoBehaviour
         {
            
             StartFadingInOut();
-            levels[(int)level].transform.GetChild((int)child).gameObject.SetActive(true);
-            DirectionArrow.arrow.target = levels[(int)level].transform.GetChild((int)child).gameObject.transform;
+            levels[level].transform.GetChild(child).gameObject.SetActive(true);
+            DirectionArrow.arrow.target = levels[level].transform.GetChild(child).gameObject.transform;
             other.gameObject.SetActive(false);
             
         }
@@ -279,7 +279,7 @@ public class GamePlay : MonoBehaviour
 
                 totalRides++;
 
-                other.gameObject.tag = ("point");
+                other.gameObject.tag = "point";
 
                 customerTimer.text = "00";
                 // Passes the seconds left to the controller before giveReward uses the same value.
@@ -312,7 +312,7 @@ public class GamePlay : MonoBehaviour
                     sittedPassengers[GameConstants.passengerIndex].SetActive(false);
                     Instantiate(dropPassengers[GameConstants.passengerIndex], dropPassengerSpawnPoint.transform.position, dropPassengerSpawnPoint.transform.rotation);
                     Invoke("StartFadingInOut", 3.0f);
-                    levels[(int)level].transform.GetChild((int)child).gameObject.SetActive(true);
+                    levels[level].transform.GetChild(child).gameObject.SetActive(true);
                     insKid = Instantiate(kid, kidWithMama.transform.position, kidWithMama.transform.rotation);
                     DirectionArrow.arrow.target = GameObject.Find("points").gameObject.transform;
                 }
@@ -321,7 +321,7 @@ public class GamePlay : MonoBehaviour
                     other.gameObject.SetActive(false);
                     sittedPassengers[GameConstants.passengerIndex].SetActive(false);
                     Instantiate(dropPassengers[GameConstants.passengerIndex], dropPassengerSpawnPoint.transform.position, dropPassengerSpawnPoint.transform.rotation);
-                    levels[(int)level].transform.GetChild((int)child).gameObject.SetActive(true);
+                    levels[level].transform.GetChild(child).gameObject.SetActive(true);
                     GetComponent<Rigidbody>().isKinematic = false;
                     DirectionArrow.arrow.target = GameObject.Find("points").gameObject.transform;
                 }
@@ -340,7 +340,7 @@ public class GamePlay : MonoBehaviour
                     other.gameObject.SetActive(false);
                     sittedPassengers[GameConstants.passengerIndex].SetActive(false);
                     Instantiate(dropPassengers[GameConstants.passengerIndex], dropPassengerSpawnPoint.transform.position, dropPassengerSpawnPoint.transform.rotation);
-                    levels[(int)level].transform.GetChild((int)child).gameObject.SetActive(true);                  
+                    levels[level].transform.GetChild(child).gameObject.SetActive(true);                  
                     // Each level 4 drop advances to the next scripted child, so the next fade and
                     // target line up.
                     child++;
@@ -351,7 +351,7 @@ public class GamePlay : MonoBehaviour
                 {
                     other.gameObject.SetActive(false);
                     StartFadingInOut();
-                    levels[(int)level].transform.GetChild((int)child).gameObject.SetActive(true);
+                    levels[level].transform.GetChild(child).gameObject.SetActive(true);
                     DirectionArrow.arrow.target = GameObject.Find("points").gameObject.transform;
                     child++;
                 }
@@ -362,7 +362,7 @@ public class GamePlay : MonoBehaviour
                     // Unlike level 5, these levels increment before activating, so the target is
                     // the child after the current one.
                     child++;
-                    levels[(int)level].transform.GetChild((int)child).gameObject.SetActive(true);
+                    levels[level].transform.GetChild(child).gameObject.SetActive(true);
                     DirectionArrow.arrow.target = GameObject.Find("points").gameObject.transform;
                 }
                 else if (level == 8)
@@ -370,7 +370,7 @@ public class GamePlay : MonoBehaviour
                     other.gameObject.SetActive(false);
                     StartFadingInOut();
                     child++;
-                    levels[(int)level].transform.GetChild((int)child).gameObject.SetActive(true);
+                    levels[level].transform.GetChild(child).gameObject.SetActive(true);
                     DirectionArrow.arrow.target = GameObject.Find("points").gameObject.transform;
                 }
                 else if (level == 9)
@@ -378,7 +378,7 @@ public class GamePlay : MonoBehaviour
                     other.gameObject.SetActive(false);
                     StartFadingInOut();
                     child++;
-                    levels[(int)level].transform.GetChild((int)child).gameObject.SetActive(true);
+                    levels[level].transform.GetChild(child).gameObject.SetActive(true);
                     DirectionArrow.arrow.target = GameObject.Find("points").gameObject.transform;
                 }
             }
@@ -482,14 +482,14 @@ public class GamePlay : MonoBehaviour
             GameConstants.IsCustomerTimerStart = true;
             // The retag turns the end point into a trip-ending trigger for OnCollisionEnter. It is
             // reset to point once the trip ends or the timer expires.
-            points[ep].tag = ("destination");
+            points[ep].tag = "destination";
             points[ep].GetComponent<BoxCollider>().enabled = true;
         }
         else
         {
             // Child 1 of a level is its first drop-off target. Child 0 is the pickup spot.
-            levels[(int)level].transform.GetChild(1).gameObject.SetActive(true);
-            DirectionArrow.arrow.target = levels[(int)level].transform.GetChild(1).gameObject.transform;
+            levels[level].transform.GetChild(1).gameObject.SetActive(true);
+            DirectionArrow.arrow.target = levels[level].transform.GetChild(1).gameObject.transform;
         }
 
         // Hides the seated passenger model at index passengerIndex.
