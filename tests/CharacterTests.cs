@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>Jobs 13-14: the pedestrian's IK and its motor during an animator state.</summary>
+/// <summary>The characters: the pedestrian's IK and its motor during an animator state.</summary>
 public class CharacterTests
 {
     [Fact]

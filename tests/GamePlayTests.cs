@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>Jobs 5-12: start of play, countdown, story levels, level complete, free trips, cash, buttons, arrow.</summary>
+/// <summary>The Game Play scene: start of play, countdown, story levels, level complete, free trips, cash, buttons, arrow.</summary>
 public class GamePlayTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>Jobs 1-4: mode choice, level briefing, loading, car choice and purchase.</summary>
+/// <summary>The Level Selection scene: mode choice, level briefing, loading, car choice and purchase.</summary>
 public class LevelSelectionTests
 {
     [Fact]
